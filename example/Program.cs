@@ -22,7 +22,7 @@ var json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxed
 Exception[] exceptions =
 [
     new TenantFrozenException(Guid.NewGuid()),
-    new CustomException("Заказ не найден.", "order_not_found", "ООО Ромашка"),
+    new CustomException("Заказ не найден.", "order_not_found", "Не найдено"),
     new ValidationException(new ValidationResult("Поле Name обязательно.", ["Name"]), null, null),
     new OperationCanceledException(),
     new DbUpdateException("Save failed", new PostgresException("duplicate key value", "ERROR", "ERROR", "23505",

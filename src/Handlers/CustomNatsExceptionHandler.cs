@@ -27,6 +27,6 @@ public sealed class CustomNatsExceptionHandler(ILogger<CustomNatsExceptionHandle
         return BaseError.Create(
             customException.Message,
             customException.ErrorCode,
-            new { CompanyTitle = customException.ErrorTitle, context.Saga.SagaId });
+            new { customException.ErrorTitle, context.Saga.SagaId });
     }
 }

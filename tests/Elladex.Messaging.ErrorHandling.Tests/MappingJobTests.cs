@@ -27,11 +27,11 @@ public sealed class MappingJobTests
     [Fact]
     public void CustomException_TakesItsErrorCodeAsType()
     {
-        var error = Map(new CustomException("Заказ не найден.", "order_not_found", "ООО Ромашка"));
+        var error = Map(new CustomException("Заказ не найден.", "order_not_found", "Не найдено"));
 
         Assert.Equal("order_not_found", error.Type);
         Assert.Equal("Заказ не найден.", error.Message);
-        Assert.Equal("ООО Ромашка", error.Details().GetProperty("CompanyTitle").GetString());
+        Assert.Equal("Не найдено", error.Details().GetProperty("ErrorTitle").GetString());
         Assert.Equal(SagaId, error.Details().GetProperty("SagaId").GetGuid());
     }
 

@@ -20,7 +20,7 @@ public sealed class MappingRuleTests
         var details = Map(new TenantFrozenException(Guid.NewGuid())).Details();
 
         Assert.True(details.TryGetProperty("CompanyId", out _));
-        Assert.False(details.TryGetProperty("CompanyTitle", out _));
+        Assert.False(details.TryGetProperty("ErrorTitle", out _));
         Assert.IsType<GlobalNatsExceptionHandler>(Build().GetServices<INatsExceptionHandler>().Last());
     }
 
