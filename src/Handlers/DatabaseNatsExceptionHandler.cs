@@ -24,12 +24,12 @@ public sealed class DatabaseNatsExceptionHandler(ILogger<DatabaseNatsExceptionHa
         // database_error type.
         var (message, type) = pgException.SqlState switch
         {
-            "23505" => ("Нарушение уникального ограничения", "unique_violation"),
-            "23503" => ("Невозможно удалить запись, так как у нее есть связи с другими данными",
+            PostgresErrorCodes.UniqueViolation => ("Нарушение уникального ограничения", "unique_violation"),
+            PostgresErrorCodes.ForeignKeyViolation => ("Невозможно удалить запись, так как у нее есть связи с другими данными",
                 "foreign_key_violation"),
-            "23502" => ("Не удается вставить значение null", "not_null_violation"),
-            "22001" => ("Превышена максимальная длина", "string_data_right_truncation"),
-            "22003" => ("Числовое переполнение", "numeric_value_out_of_range"),
+            PostgresErrorCodes.NotNullViolation => ("Не удается вставить значение null", "not_null_violation"),
+            PostgresErrorCodes.StringDataRightTruncation => ("Превышена максимальная длина", "string_data_right_truncation"),
+            PostgresErrorCodes.NumericValueOutOfRange => ("Числовое переполнение", "numeric_value_out_of_range"),
             _ => ("Ошибка при сохранении данных.", "database_error")
         };
 
