@@ -25,7 +25,7 @@ Exception[] exceptions =
     new CustomException("Заказ не найден.", "order_not_found", "Не найдено"),
     new ValidationException(new ValidationResult("Поле Name обязательно.", ["Name"]), null, null),
     new OperationCanceledException(),
-    new DbUpdateException("Save failed", new PostgresException("duplicate key value", "ERROR", "ERROR", "23505",
+    new DbUpdateException("Save failed", new PostgresException("duplicate key value", "ERROR", "ERROR", PostgresErrorCodes.UniqueViolation,
         tableName: "orders", constraintName: "ux_orders_number")),
     new InvalidOperationException("Something broke."),
 ];
